@@ -41,6 +41,7 @@ public static class Program
         }
         Engine.Tap(point, target);
         Engine.Frame();
+        Engine.Frame();
         return true;
     }
 

@@ -593,7 +593,7 @@ public class GameManagerScript : MonoBehaviour {
 		yield return new WaitForSeconds (0.1f);
 
 		if (PlayerPrefs.HasKey ("PrvProgress")) {
-			for (float i = 0; i < PlayerPrefs.GetFloat ("PrvProgress"); i++) {
+			for (float i = 0; i <= PlayerPrefs.GetFloat ("PrvProgress"); i++) {
 				txt_PrvProgressPer.text = i + "%";
 				// The fill runs from 0.15 at 0% to 0.85 at 100%, which is 0.15 + 0.007 * 100. It
 				// is forced to 1 once the loop ends.

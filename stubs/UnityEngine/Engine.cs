@@ -166,7 +166,7 @@ namespace UnityEngine
         static HashSet<(BoxCollider2D, BoxCollider2D)> contacts = new HashSet<(BoxCollider2D, BoxCollider2D)>();
         static bool building;
         static int frame, pendingScene = -1, fixedSteps;
-        static GameObject tapTarget;
+        static GameObject tapTarget, pressed;
 
         public static IReadOnlyList<GameObject> Objects => objects;
 
@@ -201,7 +201,8 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// A tap at a screen point in pixels for the next frame; a target also gets pressed.
+        /// A tap at a screen point in pixels for the next frame; a target is also pressed then, and
+        /// released on the frame after.
         /// </summary>
         public static void Tap(Vector3 point, GameObject target)
         {
@@ -226,8 +227,12 @@ namespace UnityEngine
                 if (Call(script, "Start") is IEnumerator routine)
                     script.StartCoroutine(routine);
             }
-            if (tapTarget != null)
-                Press(tapTarget);
+            GameObject released = pressed;
+            pressed = tapTarget;
+            if (released != null)
+                Release(released);
+            if (pressed != null && pressed.activeInHierarchy)
+                Send(pressed, "OnMouseDown");
             while ((fixedSteps + 1) * (double)FixedTime <= Time.time + 1e-6)
             {
                 fixedSteps++;
@@ -261,6 +266,9 @@ namespace UnityEngine
             go.isOn = on;
             if (!on)
                 routines.ForEach(r => r.done |= r.owner.gameObject == go);
+            // A body taken out of the simulation comes back at rest.
+            if (!on && go.GetComponent<Rigidbody2D>() is Rigidbody2D body)
+                body.velocity = Vector2.zero;
             foreach (MonoBehaviour script in go.components.OfType<MonoBehaviour>().ToList())
             {
                 if (on)
@@ -284,7 +292,9 @@ namespace UnityEngine
             Call(script, "OnEnable");
         }
 
-        static void Press(GameObject target)
+        // A tap is released on the frame after its press: a Button clicks, any other object gets
+        // OnMouseUp and OnMouseUpAsButton.
+        static void Release(GameObject target)
         {
             if (!target.activeInHierarchy)
                 return;
@@ -292,14 +302,16 @@ namespace UnityEngine
             try
             {
                 if (button == null)
-                    foreach (string message in new[] { "OnMouseDown", "OnMouseUp", "OnMouseUpAsButton" })
-                        Send(target, message);
+                {
+                    Send(target, "OnMouseUp");
+                    Send(target, "OnMouseUpAsButton");
+                }
                 else if (button.interactable)
                     button.onClick.Invoke();
             }
             catch (Exception e)
             {
-                Report(e is TargetInvocationException ? e.InnerException : e);
+                Report(e);
             }
         }
 
