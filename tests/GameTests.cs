@@ -255,9 +255,11 @@ public class GameTests
         Assert.Equal(0, PlayerPrefs.GetInt("InvisiblePower"));
         Assert.Equal(0.5f, gm.FinalPlayer.GetComponent<SpriteRenderer>().color.a);
         Meet(Obstacle());
+        Engine.Run(9);
+        Meet(Obstacle());
         Assert.True(gm.Player.activeSelf);
         Assert.False(gm.isGameOver);
-        Engine.Run(10);
+        Engine.Run(1);
         Assert.Equal(1, gm.FinalPlayer.GetComponent<SpriteRenderer>().color.a);
         Assert.False(Shown("txt_TimerForInvisible"));
         Meet(Obstacle(2));
