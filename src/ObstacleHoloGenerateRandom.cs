@@ -17,7 +17,7 @@ public class ObstacleHoloGenerateRandom : MonoBehaviour {
 	void OnEnable () {
 
 
-		PowerIndex = Random.Range (0, obstacleSprites.Length + 5);
+		PowerIndex = Random.Range (0, obstacleSprites.Length);
 		GetComponent<SpriteRenderer> ().sprite = obstacleSprites [PowerIndex];
 
 	}
