@@ -115,7 +115,7 @@ namespace UnityEngine
             if (!File.Exists(path))
                 return;
             foreach (string[] line in File.ReadAllLines(path).Select(l => l.Split('\t')))
-                values[line[0]] = line[1] == "float" ? float.Parse(line[2], CultureInfo.InvariantCulture) : int.Parse(line[2]);
+                values[line[0]] = line[1] == "float" ? float.Parse(line[2], CultureInfo.InvariantCulture) : (object)int.Parse(line[2]);
         }
 
         public static void Save(string path) =>
