@@ -347,6 +347,7 @@ public class GameTests
         Assert.True(Shown("LevelCompletScreen"));
         Assert.Equal("100%", Text("txt_ProgressPer"));
         Assert.Equal(1, gm.Progress.fillAmount);
+        Assert.True(gm.levelCompletParticle.isPlaying);
         Assert.Equal(2, PlayerPrefs.GetInt("CurrentLevel"));
         Assert.False(PlayerPrefs.HasKey("PrvProgress"));
         Program.Click("Next");

@@ -158,7 +158,7 @@ namespace UnityEngine
             public bool done;
         }
 
-        public const float FrameTime = 1 / 60f, FixedTime = 0.02f;
+        internal const float FrameTime = 1 / 60f, FixedTime = 0.02f;
         internal static readonly List<GameObject> objects = new List<GameObject>();
         static readonly Dictionary<int, (string name, Action build)> scenes = new Dictionary<int, (string, Action)>();
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
