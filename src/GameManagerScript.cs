@@ -207,10 +207,10 @@ public class GameManagerScript : MonoBehaviour {
 			poolobjs [2].gameObject.SetActive (true);
 
 			yield return new WaitForSeconds (0.5f);
-			poolobjs [0].gameObject.SetActive (true);
 			poolobjs [0].NumberofCoins = 5;
 			poolobjs [0].NumberOfObstacles = 7;
 			poolobjs [0].NumberofPower = 1;
+			poolobjs [0].gameObject.SetActive (true);
 			// Stone difficulty goes up one step per level. From level 8 two stones fall per wave,
 			// so the interval goes back up to 15.
 			stonManager.numberOfStoneGenrate = 1;
@@ -226,10 +226,10 @@ public class GameManagerScript : MonoBehaviour {
 			poolobjs [2].gameObject.SetActive (true);
 
 			yield return new WaitForSeconds (0.5f);
-			poolobjs [0].gameObject.SetActive (true);
 			poolobjs [0].NumberofCoins = 5;
 			poolobjs [0].NumberOfObstacles = 8;
 			poolobjs [0].NumberofPower = 1;
+			poolobjs [0].gameObject.SetActive (true);
 			stonManager.numberOfStoneGenrate = 1;
 			stonManager.TimeForStone = 18;
 		} 
@@ -244,10 +244,10 @@ public class GameManagerScript : MonoBehaviour {
 			poolobjs [2].gameObject.SetActive (true);
 
 			yield return new WaitForSeconds (0.5f);
-			poolobjs [0].gameObject.SetActive (true);
 			poolobjs [0].NumberofCoins = 5;
 			poolobjs [0].NumberOfObstacles = 9;
 			poolobjs [0].NumberofPower = 1;
+			poolobjs [0].gameObject.SetActive (true);
 			stonManager.numberOfStoneGenrate = 1;
 			stonManager.TimeForStone = 16;
 		} 
@@ -262,10 +262,10 @@ public class GameManagerScript : MonoBehaviour {
 			poolobjs [2].gameObject.SetActive (true);
 
 			yield return new WaitForSeconds (0.5f);
-			poolobjs [0].gameObject.SetActive (true);
 			poolobjs [0].NumberofCoins = 5;
 			poolobjs [0].NumberOfObstacles = 10;
 			poolobjs [0].NumberofPower = 1;
+			poolobjs [0].gameObject.SetActive (true);
 			stonManager.numberOfStoneGenrate = 1;
 			stonManager.TimeForStone = 15;
 		}
@@ -280,10 +280,10 @@ public class GameManagerScript : MonoBehaviour {
 			poolobjs [2].gameObject.SetActive (true);
 
 			yield return new WaitForSeconds (0.5f);
-			poolobjs [0].gameObject.SetActive (true);
 			poolobjs [0].NumberofCoins = 5;
 			poolobjs [0].NumberOfObstacles = 11;
 			poolobjs [0].NumberofPower = 1;
+			poolobjs [0].gameObject.SetActive (true);
 			stonManager.numberOfStoneGenrate = 1;
 			stonManager.TimeForStone = 14;
 		}
@@ -298,10 +298,10 @@ public class GameManagerScript : MonoBehaviour {
 			poolobjs [2].gameObject.SetActive (true);
 
 			yield return new WaitForSeconds (0.5f);
-			poolobjs [0].gameObject.SetActive (true);
 			poolobjs [0].NumberofCoins = 5;
 			poolobjs [0].NumberOfObstacles = 12;
 			poolobjs [0].NumberofPower = 1;
+			poolobjs [0].gameObject.SetActive (true);
 			stonManager.numberOfStoneGenrate = 1;
 			stonManager.TimeForStone = 13;
 		}
@@ -316,10 +316,10 @@ public class GameManagerScript : MonoBehaviour {
 			poolobjs [2].gameObject.SetActive (true);
 
 			yield return new WaitForSeconds (0.5f);
-			poolobjs [0].gameObject.SetActive (true);
 			poolobjs [0].NumberofCoins = 5;
 			poolobjs [0].NumberOfObstacles = 13;
 			poolobjs [0].NumberofPower = 1;
+			poolobjs [0].gameObject.SetActive (true);
 			stonManager.numberOfStoneGenrate = 1;
 			stonManager.TimeForStone = 12;
 		}
@@ -334,10 +334,10 @@ public class GameManagerScript : MonoBehaviour {
 			poolobjs [2].gameObject.SetActive (true);
 
 			yield return new WaitForSeconds (0.5f);
-			poolobjs [0].gameObject.SetActive (true);
 			poolobjs [0].NumberofCoins = 5;
 			poolobjs [0].NumberOfObstacles = 14;
 			poolobjs [0].NumberofPower = 1;
+			poolobjs [0].gameObject.SetActive (true);
 			stonManager.numberOfStoneGenrate = 2;
 			stonManager.TimeForStone = 15;
 		}
@@ -352,10 +352,10 @@ public class GameManagerScript : MonoBehaviour {
 			poolobjs [2].gameObject.SetActive (true);
 
 			yield return new WaitForSeconds (0.5f);
-			poolobjs [0].gameObject.SetActive (true);
 			poolobjs [0].NumberofCoins = 5;
 			poolobjs [0].NumberOfObstacles = 15;
 			poolobjs [0].NumberofPower = 1;
+			poolobjs [0].gameObject.SetActive (true);
 			stonManager.numberOfStoneGenrate = 2;
 			stonManager.TimeForStone = 14;
 		}
@@ -370,10 +370,10 @@ public class GameManagerScript : MonoBehaviour {
 			poolobjs [2].gameObject.SetActive (true);
 
 			yield return new WaitForSeconds (0.5f);
-			poolobjs [0].gameObject.SetActive (true);
 			poolobjs [0].NumberofCoins = 5;
 			poolobjs [0].NumberOfObstacles = 16;
 			poolobjs [0].NumberofPower = 1;
+			poolobjs [0].gameObject.SetActive (true);
 			stonManager.numberOfStoneGenrate = 2;
 			stonManager.TimeForStone = 12;
 		}

@@ -85,14 +85,15 @@ public class GameTests
     public void PlayStartsTheRunWithTheLevelsSlopeAndStones(int level, int obstacles, float stoneTime, int stones)
     {
         Open(("CurrentLevel", level));
+        gm.Player.GetComponent<Collider2D>().enabled = false;
         Play(taps: 3);
         Assert.True(Shown("Trail"));
         Assert.False(Shown("MainScreen"));
         Assert.NotEqual("0%", Text("txt_ProgressPer"));
-        // The first piece starts empty under the penguin and takes its counts on its next pass.
+        // The first piece, under the penguin, is filled half a second after the others, with the same counts.
         PoolObject[] pieces = gm.poolobjs;
-        Assert.Equal(new[] { 0, obstacles, obstacles }, pieces.Select(p => p.Obstacles.Count(o => o.activeSelf)));
-        Assert.Equal(new[] { 0, 5, 5 }, pieces.Select(p => p.Coin.Count(o => o.activeSelf)));
+        Assert.Equal(new[] { obstacles, obstacles, obstacles }, pieces.Select(p => p.Obstacles.Count(o => o.activeSelf)));
+        Assert.Equal(new[] { 5, 5, 5 }, pieces.Select(p => p.Coin.Count(o => o.activeSelf)));
         Assert.Equal(obstacles, pieces[0].NumberOfObstacles);
         Assert.Equal(stoneTime, gm.stonManager.TimeForStone);
         Assert.Equal(stones, gm.stonManager.numberOfStoneGenrate);
@@ -135,7 +136,7 @@ public class GameTests
         }
         Open(("Coins", 19));
         Play();
-        Engine.Run(0.7f);
+        Engine.Run(0.5f);
         GameObject coin = gm.poolobjs[1].Coin.First(c => c.activeSelf);
         Meet(coin);
         Assert.False(coin.activeSelf);
@@ -311,7 +312,10 @@ public class GameTests
     public void ReviveOnceBringsThePenguinBack(string button, int coins, int coinsAfter)
     {
         Open(("Coins", coins));
+        Collider2D penguin = gm.Player.GetComponent<Collider2D>();
+        penguin.enabled = false;
         Play(taps: 3);
+        penguin.enabled = true;
         Meet(Obstacle());
         Engine.Run(4);
         string log = Log(() => Program.Click(button));
@@ -362,7 +366,10 @@ public class GameTests
     public void TheBestProgressShowsOnTheSecondBarAfterARestart()
     {
         Open();
+        Collider2D penguin = gm.Player.GetComponent<Collider2D>();
+        penguin.enabled = false;
         Play(taps: 3);
+        penguin.enabled = true;
         Meet(Obstacle());
         string best = Text("txt_ProgressPer");
         Assert.NotEqual("0%", best);
@@ -383,7 +390,7 @@ public class GameTests
     {
         Open(("CurrentLevel", 3), ("Coins", 5), ("StrentPower", 2));
         Play();
-        Engine.Run(0.7f);
+        Engine.Run(0.5f);
         Meet(Obstacle());
         Engine.Run(10);
         Assert.Contains("interstitial", Log(() => Program.Click(button)));
