@@ -115,11 +115,10 @@ public class GameManagerScript : MonoBehaviour {
 		CurrentLeval = PlayerPrefs.GetInt ("CurrentLevel");
 		//To Display UI level
 		txt_CurrentLevel.text = "" + CurrentLeval;
-		// ColorOfPogress is indexed by the level itself, so it needs more entries than the highest
-		// level reached.
-		Progress.color = ColorOfPogress [CurrentLeval];
-		tag.color = ColorOfPogress [CurrentLeval];
-		Border.color = ColorOfPogress [CurrentLeval];
+		// ColorOfPogress is indexed by the level itself, and cycles once the level passes its end.
+		Progress.color = ColorOfPogress [CurrentLeval % ColorOfPogress.Length];
+		tag.color = ColorOfPogress [CurrentLeval % ColorOfPogress.Length];
+		Border.color = ColorOfPogress [CurrentLeval % ColorOfPogress.Length];
 		txt_NextLevel.text = "" + (CurrentLeval + 1);
 
 	}

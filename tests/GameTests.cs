@@ -438,6 +438,10 @@ public class GameTests
         Assert.InRange(holo.Count, shown.Count / 2, shown.Count - 1);
         Assert.All(holo, o => Assert.True(o.transform.Find("Holo").GetComponent<Collider2D>().enabled));
         Assert.All(holo, o => Assert.NotNull(o.transform.Find("Holo").GetComponent<SpriteRenderer>().sprite));
+        // Past the last progress colour the colours start again from the first.
+        Open(("CurrentLevel", 21));
+        Assert.Equal("22", Text("txt_NextLevel"));
+        Assert.Equal(gm.ColorOfPogress[0], gm.Progress.color);
     }
 
     [Fact]
