@@ -532,7 +532,7 @@ public class GameManagerScript : MonoBehaviour {
 			}
 		} 
 		// Hearts are hidden from the top index down. For example, 3 hearts hides Hearts[2] first.
-		if(NumberofHerts > 0) {
+		if(NumberofHerts > 0 && !isInVisiblePower) {
 			NumberofHerts--;
 			Hearts [NumberofHerts].SetActive (false);
 			if (NumberofHerts == 0) {
