@@ -258,6 +258,7 @@ public static class Scene
         UIButton("Home", over.transform, 340, 400, gm.Action_HomeButton);
         UIButton("Restart", over.transform, 740, 400, gm.Action_RestartButton);
 
+        anim.LevelComplertBg = Make("LevelComplertBg", canvas, 540, 960, false);
         var complete = Make("LevelCompletScreen", canvas, active: false);
         gm.LevelCompletScreen = complete;
         anim.LevelComplitPop = Make("LevelComplitPop", complete.transform, 540, 1100).transform;

@@ -276,7 +276,7 @@ public class ScreenAnimationScript : MonoBehaviour
         // LevelCompliteTexts must not be empty, for the same reason as GameOverTexts.
         txt_LevelComplit.text = LevelCompliteTexts[Random.Range(0, LevelCompliteTexts.Count)];
         GameManagerScript._instance.LevelCompletScreen.SetActive(true);
-        GameOverBg.SetActive(true);
+        LevelComplertBg.SetActive(true);
         LevelComplitPop.localScale = Vector3.zero;
         // Timeline: the popup grows at 0 s, the penguin slides in at 0.3 s, and the message grows
         // at 0.6 s.
