@@ -24,7 +24,7 @@ public class GameManagerScript : MonoBehaviour {
 	/// <summary>
 	/// World distance the progress tags travel from 0 to 100 percent, set in Start.
 	/// </summary>
-	float Progressval;
+	float ProgressDistance;
 
 	//Speel Spawn Optimization
 	public PoolObject[] poolobjs;
@@ -92,11 +92,11 @@ public class GameManagerScript : MonoBehaviour {
 	public bool isGameOver;
 	public bool isLevelComplet;
 	public bool isProgressStart;
-	private bool isInVisiblePower;
+	private bool isInvisiblePower;
 	/// <summary>
 	/// Shield hits left. It is set to 3 by the strength power and is 0 otherwise.
 	/// </summary>
-	private int NumberofHerts;
+	private int NumberOfHearts;
 
 	void Awake(){
 		LevelManager ();
@@ -128,7 +128,7 @@ public class GameManagerScript : MonoBehaviour {
 		Debug.Log ("Dist : " + ProgressPos2.position.x * 2);
 		// Assumes the bar is centred at x = 0. For example, an end at x = 4 gives a travel of 8,
 		// or 0.08 per percent.
-		Progressval = ProgressPos2.position.x * 2;
+		ProgressDistance = ProgressPos2.position.x * 2;
 		if (PlayerPrefs.HasKey ("CurrentLevel")) {
 		} else {
 			PlayerPrefs.SetInt ("CurrentLevel", 1);
@@ -487,16 +487,16 @@ public class GameManagerScript : MonoBehaviour {
 		if (index == 0) {
 			Active_StrenthPower ();
 		} else if (index == 1) {
-			StartCoroutine (InvisiblePowerActice ());
+			StartCoroutine (InvisiblePowerActive ());
 		} else {
 			StartCoroutine (AreaBlast ());
 		}
 	}
 
 	//Revive
-	public void Action_ReviveButton (bool isReviveUsingCoine) {
+	public void Action_ReviveButton (bool isReviveUsingCoins) {
 		SoundManager.instance.PlayButtonSound ();
-		if (isReviveUsingCoine) {
+		if (isReviveUsingCoins) {
 			Debug.Log ("REvie using Coine");
 			CallOnReviveInvoker ();
 			CoinReciced (-30);
@@ -513,15 +513,15 @@ public class GameManagerScript : MonoBehaviour {
 	/// <summary>
 	/// Objects named "NW" end the run at once, ignoring invisibility and hearts.
 	/// </summary>
-	public void Action_GameOver (GameObject objectName) {
+	public void Action_GameOver (GameObject hitObject) {
 		SoundManager.instance.Play_Sfx_With_Force (CollideWithObstacle);
-		if (!objectName.name.StartsWith ("NW")) {
+		if (!hitObject.name.StartsWith ("NW")) {
 			// The collider is disabled so one obstacle can cost at most one heart.
-			objectName.GetComponent<Collider2D> ().enabled = false;
+			hitObject.GetComponent<Collider2D> ().enabled = false;
 		}
-		if (!isInVisiblePower || objectName.name.StartsWith("NW")) { 
+		if (!isInvisiblePower || hitObject.name.StartsWith("NW")) { 
 			// Without invisibility and with no hearts left, any hit ends the run.
-			if (NumberofHerts == 0 || objectName.name.StartsWith("NW")) {
+			if (NumberOfHearts == 0 || hitObject.name.StartsWith("NW")) {
 				stonManager.StoneOFf ();
 				Player.SetActive (false);
 				playManagerScript.startGame = false;
@@ -532,10 +532,10 @@ public class GameManagerScript : MonoBehaviour {
 			}
 		} 
 		// Hearts are hidden from the top index down. For example, 3 hearts hides Hearts[2] first.
-		if(NumberofHerts > 0 && !isInVisiblePower) {
-			NumberofHerts--;
-			Hearts [NumberofHerts].SetActive (false);
-			if (NumberofHerts == 0) {
+		if(NumberOfHearts > 0 && !isInvisiblePower) {
+			NumberOfHearts--;
+			Hearts [NumberOfHearts].SetActive (false);
+			if (NumberOfHearts == 0) {
 				// Re-enables the power buttons once the shield is used up.
 				PowerActive ();
 			}
@@ -597,7 +597,7 @@ public class GameManagerScript : MonoBehaviour {
 				// The fill runs from 0.15 at 0% to 0.85 at 100%, which is 0.15 + 0.007 * 100. It
 				// is forced to 1 once the loop ends.
 				PrvProgress.fillAmount = 0.15f + (0.007f * i);
-				prvTag.position += new Vector3 (Progressval / 100, 0, 0);
+				prvTag.position += new Vector3 (ProgressDistance / 100, 0, 0);
 			}
 		} else {
 			prvTag.gameObject.SetActive (false);
@@ -615,7 +615,7 @@ public class GameManagerScript : MonoBehaviour {
 				}
 				txt_ProgressPer.text = i + "%";
 				Progress.fillAmount = 0.15f + (0.007f * i);
-				PerLable.position += new Vector3 (Progressval / 100, 0, 0);
+				PerLable.position += new Vector3 (ProgressDistance / 100, 0, 0);
 			} else {
 				// While paused by game over or a pending revive, i stays on the same percent, so
 				// the loop waits without advancing the bar.
@@ -683,20 +683,20 @@ public class GameManagerScript : MonoBehaviour {
 	/// Uses one charge. For 10 seconds the player is half transparent and hits cost no heart,
 	/// except "NW" objects.
 	/// </summary>
-	IEnumerator InvisiblePowerActice () {
+	IEnumerator InvisiblePowerActive () {
 	
 		PlayerPrefs.SetInt ("InvisiblePower", (PlayerPrefs.GetInt ("InvisiblePower", 0) - 1));
 		CallWhenPowerActive ();
 		SoundManager.instance.Play_Sfx_With_Force (invisiblePowerStartClip);
 		FinalPlayer.GetComponent<SpriteRenderer> ().color = new Color (1,1,1,0.5f);
-		isInVisiblePower = true;
+		isInvisiblePower = true;
 		txt_TimerForInvisible.transform.parent.gameObject.SetActive (true);
 		for(int i = 0;i < 10;i++) {
 			txt_TimerForInvisible.text = "" + (10 - i);
 			yield return new WaitForSeconds (1);
 		}
 		txt_TimerForInvisible.transform.parent.gameObject.SetActive (false);
-		isInVisiblePower = false;
+		isInvisiblePower = false;
 		txt_TimerForInvisible.text = "";
 		FinalPlayer.GetComponent<SpriteRenderer> ().color = new Color (1,1,1,1);
 		PowerActive ();
@@ -724,7 +724,7 @@ public class GameManagerScript : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Uses one charge and shows every heart, but NumberofHerts is fixed at 3, so Hearts needs at
+	/// Uses one charge and shows every heart, but NumberOfHearts is fixed at 3, so Hearts needs at
 	/// least 3 entries.
 	/// </summary>
 	public void Active_StrenthPower () {
@@ -734,6 +734,6 @@ public class GameManagerScript : MonoBehaviour {
 		{
 			Hearts [i].SetActive (true);
 		}
-		NumberofHerts = 3;
+		NumberOfHearts = 3;
 	}
 }
