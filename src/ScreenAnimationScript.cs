@@ -65,9 +65,9 @@ public class ScreenAnimationScript : MonoBehaviour
     public List<string> GameOverTexts;
     public List<string> LevelCompliteTexts;
 
-    private int rotationSpeed;
+    private int surfboardRotationSpeed;
 
-    int rotationSpeed1;
+    int penguinRotationSpeed;
     public bool isRevive;
     bool isPenguinFallAnimation = false;
     bool isLevelCompletAnimationStart = false;
@@ -82,16 +82,16 @@ public class ScreenAnimationScript : MonoBehaviour
 
         // These are int overloads with an exclusive max, so each gives 3 to 7 degrees. The values
         // are added every frame, so the spin speed follows the frame rate.
-        rotationSpeed = Random.Range(3, 8);
-        rotationSpeed1 = Random.Range(3, 8);
+        surfboardRotationSpeed = Random.Range(3, 8);
+        penguinRotationSpeed = Random.Range(3, 8);
     }
     private void Update()
     {
         if (isPenguinFallAnimation)
         {
 
-            tran_surfbord.transform.eulerAngles += new Vector3(0, 0, rotationSpeed);
-            tran_Penguin.transform.eulerAngles += new Vector3(0, 0, rotationSpeed1);
+            tran_surfbord.transform.eulerAngles += new Vector3(0, 0, surfboardRotationSpeed);
+            tran_Penguin.transform.eulerAngles += new Vector3(0, 0, penguinRotationSpeed);
 
         }
 
@@ -128,14 +128,14 @@ public class ScreenAnimationScript : MonoBehaviour
         Title.DOMove(posTitle.position, 0.5f);
 
         yield return new WaitForSeconds(0.5f);
-        Title.DOScale(new Vector3(1, 1, 1), 0.2f);
+        Title.DOScale(Vector3.one, 0.2f);
         while (true)
         {
             Title.DORotate(new Vector3(0, 0, -3), 1f);
             PlayButton.DOScale(new Vector3(0.9f, 0.9f, 0.9f), 1f);
             yield return new WaitForSeconds(1f);
 
-            PlayButton.DOScale(new Vector3(1f, 1f, 1f), 1f);
+            PlayButton.DOScale(Vector3.one, 1f);
             Title.DORotate(new Vector3(0, 0, 3), 1f);
             yield return new WaitForSeconds(1f);
 
@@ -280,7 +280,7 @@ public class ScreenAnimationScript : MonoBehaviour
         LevelComplitPop.localScale = Vector3.zero;
         // Timeline: the popup grows at 0 s, the penguin slides in at 0.3 s, and the message grows
         // at 0.6 s.
-        LevelCompletMessagePop.localScale = new Vector3(0, 0, 0);
+        LevelCompletMessagePop.localScale = Vector3.zero;
         LevelComplitPop.localScale = Vector3.zero;
         LevelComplitPop.DOScale(Vector3.one, 0.5f);
         yield return new WaitForSeconds(0.3f);
