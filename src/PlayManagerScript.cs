@@ -22,9 +22,9 @@ public class PlayManagerScript : MonoBehaviour
     public Sprite[] playerSprites;
     [Space(10)]
     public ParticleSystem dragParticle;
-    private float holdValueChanger;
+    private float poolingThreshold;
     private float tPlayerSpeedChanger;
-    private bool flagDirection;
+    private bool isHeadingRight;
     private SpriteRenderer playerSR;
     private Transform playerWithSprite;
     private Rigidbody2D rigid;
@@ -33,7 +33,7 @@ public class PlayManagerScript : MonoBehaviour
     {
         QualitySettings.vSyncCount = 1;
         Application.targetFrameRate = 60;
-        holdValueChanger = poolingChangedValue;
+        poolingThreshold = poolingChangedValue;
         playerSR = Player.GetComponent<SpriteRenderer>();
         playerWithSprite = Player.GetChild(2);
         rigid = Player.GetComponent<Rigidbody2D>();
@@ -57,7 +57,7 @@ public class PlayManagerScript : MonoBehaviour
             // Taps in the bottom 150 pixels play the sound but do not flip direction.
             if (Input.mousePosition.y > 150)
             {
-                flagDirection = !flagDirection;
+                isHeadingRight = !isHeadingRight;
                 var playerPos = Player.position;
                 playerPos.z += 2;
                 dragParticle.transform.position = playerPos;
@@ -75,10 +75,10 @@ public class PlayManagerScript : MonoBehaviour
             // When the camera passes the threshold, the front piece moves below the last one and
             // becomes the last child. Example with 21: threshold 21 becomes 42, piece placed at y
             // = -63.
-            if (holdValueChanger < Mathf.Abs(camTrans.position.y))
+            if (poolingThreshold < Mathf.Abs(camTrans.position.y))
             {
-                holdValueChanger += poolingChangedValue;
-                poolObjectTrans.GetChild(0).localPosition = new Vector3(0, -(poolingChangedValue + holdValueChanger), 0);
+                poolingThreshold += poolingChangedValue;
+                poolObjectTrans.GetChild(0).localPosition = new Vector3(0, -(poolingChangedValue + poolingThreshold), 0);
                 poolObjectTrans.GetChild(0).SetSiblingIndex(poolObjectTrans.childCount - 1);
 
                 // Toggling off and on forces PoolObject.OnEnable to rebuild obstacles, coins and
@@ -91,7 +91,7 @@ public class PlayManagerScript : MonoBehaviour
             // Camera scrolls at a fixed speed, independent of the player.
             camTrans.Translate(0, -poolingSpeed * Time.deltaTime, 0);
 
-            if (flagDirection)
+            if (isHeadingRight)
             {
                 Player.DOKill();
                 playerWithSprite.DOLocalRotate(new Vector3(0, 0, 10), 0.2f);
