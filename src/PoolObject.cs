@@ -34,54 +34,54 @@ public class PoolObject : MonoBehaviour
             transform.GetChild(i).gameObject.SetActive(false);
         }
 
-        int z = 0;
+        int placed = 0;
         // Keeps drawing random slots until enough inactive ones are found; if the count exceeds
         // the list size this loop never ends.
-        while (z != NumberOfObstacles)
+        while (placed != NumberOfObstacles)
         {
-            int value = Random.Range(0, Obstacles.Count);
+            int index = Random.Range(0, Obstacles.Count);
             
-            if (!Obstacles[value].activeSelf)
+            if (!Obstacles[index].activeSelf)
             {
-                Obstacles[value].SetActive(true);
+                Obstacles[index].SetActive(true);
                 // Above level 10, about two in three obstacles use Holo instead of Tree.
                 if (GameManagerScript._instance.CurrentLeval > 10 && Random.Range(0, 3) != 1)
                 {
-                    Obstacles[value].transform.Find("Holo").GetComponent<Collider2D>().enabled = true;
-                    Obstacles[value].transform.Find("Holo").gameObject.SetActive(true);
-                    Obstacles[value].transform.Find("Tree").gameObject.SetActive(false);
+                    Obstacles[index].transform.Find("Holo").GetComponent<Collider2D>().enabled = true;
+                    Obstacles[index].transform.Find("Holo").gameObject.SetActive(true);
+                    Obstacles[index].transform.Find("Tree").gameObject.SetActive(false);
                 }
                 else
                 {
-                    Obstacles[value].transform.Find("Tree").gameObject.SetActive(true);
-                    Obstacles[value].transform.Find("Obs_Collider").GetComponent<Collider2D>().enabled = true;
+                    Obstacles[index].transform.Find("Tree").gameObject.SetActive(true);
+                    Obstacles[index].transform.Find("Obs_Collider").GetComponent<Collider2D>().enabled = true;
                 }
                 // Obstacle scale is drawn from 0.7 to 1, not minScale to maxScale.
-                float ranScale = Random.Range(.7f, 1f);
-                Obstacles[value].transform.localScale = new Vector3(ranScale, ranScale, 1);
-                z++;
+                float randomScale = Random.Range(.7f, 1f);
+                Obstacles[index].transform.localScale = new Vector3(randomScale, randomScale, 1);
+                placed++;
             }
         }
-        z = 0;
-        while (z != NumberofCoins)
+        placed = 0;
+        while (placed != NumberofCoins)
         {
-            int value = Random.Range(0, Coin.Count);
-            if (!Coin[value].activeSelf)
+            int index = Random.Range(0, Coin.Count);
+            if (!Coin[index].activeSelf)
             {
-                Coin[value].SetActive(true);
-                z++;
+                Coin[index].SetActive(true);
+                placed++;
             }
         }
 
-        z = 0;
+        placed = 0;
         // One roll in ten tries to place a single power; an already active pick places none.
         if(Random.Range(0,10)== 1)
         {
-            int value = Random.Range(0, Powers.Count);
-            if (!Powers[value].activeSelf)
+            int index = Random.Range(0, Powers.Count);
+            if (!Powers[index].activeSelf)
             {
-                Powers[value].SetActive(true);
-                z++;
+                Powers[index].SetActive(true);
+                placed++;
             }
         }
 

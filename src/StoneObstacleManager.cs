@@ -34,25 +34,25 @@ public class StoneObstacleManager : MonoBehaviour
                     if (!StoneObstacles[i].activeSelf)
                     {
                         StoneObstacles[i].SetActive(false);
-                        Vector3 Temp = StoneObstacles[i].transform.position;
+                        Vector3 pos = StoneObstacles[i].transform.position;
                         // Spacing bands, int ranges with exclusive max: first 12-17, second 19-22,
                         // third 24-29 units below the player. Any stone after the third keeps its
                         // old y.
                         if (numberofStone == 0)
                         {
-                            Temp.y = Player.position.y - UnityEngine.Random.Range(12, 18);
+                            pos.y = Player.position.y - UnityEngine.Random.Range(12, 18);
                         }
                         else if (numberofStone == 1)
                         {
-                            Temp.y = Player.position.y - UnityEngine.Random.Range(19, 23);
+                            pos.y = Player.position.y - UnityEngine.Random.Range(19, 23);
                         }
                         else if (numberofStone == 2)
                         {
-                            Temp.y = Player.position.y - UnityEngine.Random.Range(24, 30);
+                            pos.y = Player.position.y - UnityEngine.Random.Range(24, 30);
 
                         }
 
-                        StoneObstacles[i].transform.position = Temp;
+                        StoneObstacles[i].transform.position = pos;
                         // Activation fires StonObstacle.OnEnable, which restarts the roll.
                         StoneObstacles[i].SetActive(true);
                         numberofStone++;
