@@ -404,14 +404,14 @@ public class GameManagerScript : MonoBehaviour {
 
 	public void Action_HomeButton () {
 		SoundManager.instance.PlayButtonSound ();
-		UnityEngine.SceneManagement.SceneManager.LoadScene (Application.loadedLevel);
+		SceneManager.LoadScene (Application.loadedLevel);
 		ShowAdsOnGameOver ();
 
 	}
 
 	public void Action_RestartButton () {
 		SoundManager.instance.PlayButtonSound ();
-		UnityEngine.SceneManagement.SceneManager.LoadScene (Application.loadedLevel);
+		SceneManager.LoadScene (Application.loadedLevel);
 		ShowAdsOnGameOver ();
 	}
 
@@ -432,7 +432,7 @@ public class GameManagerScript : MonoBehaviour {
 		Debug.Log ("Next Level");
 		ShowAdsOnGameOver ();
 		SoundManager.instance.PlayButtonSound ();
-		UnityEngine.SceneManagement.SceneManager.LoadScene (Application.loadedLevel);
+		SceneManager.LoadScene (Application.loadedLevel);
 	}
 
 	/// <summary>
@@ -669,7 +669,7 @@ public class GameManagerScript : MonoBehaviour {
 			BlastPower.gameObject.SetActive (true);
 		reviveTimer.SetActive (true);
 		for (int i = 5; i > 0; i--) {
-			reviveTimer.transform.GetChild (0).GetComponent<UnityEngine.UI.Text>().text = i + "";
+			reviveTimer.transform.GetChild (0).GetComponent<Text>().text = i + "";
 			yield return new WaitForSeconds (1f);	
 		}
 		reviveTimer.SetActive (false);
