@@ -25,14 +25,18 @@ public class GameTests
     }
 
     // Play turns the penguin right; a tap after half a second and then every second keeps it near the middle.
+    // The taps are blind, so the penguin's collider is off while they run and on again after them.
     static void Play(int taps = 0)
     {
         Assert.True(Program.Click("Play"));
+        Collider2D penguin = gm.Player.GetComponent<Collider2D>();
+        penguin.enabled = false;
         for (int i = 0; i < taps; i++)
         {
             Engine.Run(i == 0 ? 0.5f : 1);
             Program.Tap(540, 960);
         }
+        penguin.enabled = true;
     }
 
     static string Text(string name) => Program.Find(name)?.GetComponent<Text>().text;
@@ -85,7 +89,6 @@ public class GameTests
     public void PlayStartsTheRunWithTheLevelsSlopeAndStones(int level, int obstacles, float stoneTime, int stones)
     {
         Open(("CurrentLevel", level));
-        gm.Player.GetComponent<Collider2D>().enabled = false;
         Play(taps: 3);
         Assert.True(Shown("Trail"));
         Assert.False(Shown("MainScreen"));
@@ -312,10 +315,7 @@ public class GameTests
     public void ReviveOnceBringsThePenguinBack(string button, int coins, int coinsAfter)
     {
         Open(("Coins", coins));
-        Collider2D penguin = gm.Player.GetComponent<Collider2D>();
-        penguin.enabled = false;
         Play(taps: 3);
-        penguin.enabled = true;
         Meet(Obstacle());
         Engine.Run(4);
         string log = Log(() => Program.Click(button));
@@ -366,10 +366,7 @@ public class GameTests
     public void TheBestProgressShowsOnTheSecondBarAfterARestart()
     {
         Open();
-        Collider2D penguin = gm.Player.GetComponent<Collider2D>();
-        penguin.enabled = false;
         Play(taps: 3);
-        penguin.enabled = true;
         Meet(Obstacle());
         string best = Text("txt_ProgressPer");
         Assert.NotEqual("0%", best);
